@@ -1161,7 +1161,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		labelBelowCharSelect = string.Empty;
 		destination = -1;
 		fueling = 1.0f;
-		screenName = ScreenName.charSelect;
+		screenName = ScreenName.gameTypeChoose;
 		shipUpgraded = false;
 		GameStateCS.achivements.NewGame();
 		if (HD.isHD())
@@ -1975,7 +1975,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 			RenderEncounter();
 			return;
 		}
-		if (GameStateCS.travelEvent.eventType == GameStateCS.GameEventType.none)
+		if (GameStateCS.travelEvent.eventType == GameStateCS.GameEventType.noEvent)
 		{
 			PerformTravel();
 			RenderArrived(GameStateCS.travelEvent.eventText+ArrivedStr());
@@ -2327,7 +2327,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 							                                              GameStateCS.playerShip.shipStrength);
 							GameStateCS.achivements.updateAchivementCriteria(Achivements.AchivementType.ownall,
 						                                                 1);
-							if (selectedStoreItem.avalues[0].vType == GameStateCS.AffectedShipValueType.playerInventory)
+							if (selectedStoreItem.avalues[0].vType == GameStateCS.AffectedShipValueType.shipSize)
 							{
 								Debug.Log(string.Concat("selectedStoreItem.storeIDX",selectedStoreItem.storeIDX,
 								          " GameStateCS.storeCargoStartIdx",GameStateCS.storeCargoStartIdx));
@@ -3088,7 +3088,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 			screenName = ScreenName.gameEvent;
 			return true;
 		}
-		else if (GameStateCS.travelEvent.eventType != GameStateCS.GameEventType.none &&
+		else if (GameStateCS.travelEvent.eventType != GameStateCS.GameEventType.noEvent &&
 				 GameStateCS.travelEvent.eventType != GameStateCS.GameEventType.turbulance &&
 				 !HD.isFreeApp() &&
 				 ( Vector3.Distance(startPos,shipPos) / Vector3.Distance(DestPos,startPos) > eventOccrance ))

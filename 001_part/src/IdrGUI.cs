@@ -1,0 +1,7 @@
+/// <summary>
+/// A panel that drGUIs draws over the dimmed screen.
+/// </summary>
+public interface IdrGUI
+{
+	void OnGUI();
+}
