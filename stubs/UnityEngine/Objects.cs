@@ -121,7 +121,14 @@ namespace UnityEngine
 		/// <summary>As in Unity, Awake runs at once.</summary>
 		public T AddComponent<T>() where T : Component, new()
 		{
+			return AddComponent<T>(null);
+		}
+
+		/// <summary>As a scene loads a component: its inspector values are set before Awake.</summary>
+		public T AddComponent<T>(Action<T> inspectorValues) where T : Component, new()
+		{
 			T component = new T { gameObject = this, name = name };
+			if (inspectorValues != null) inspectorValues(component);
 			components.Add(component);
 			if (component is MonoBehaviour behaviour) behaviour.Call("Awake");
 			return component;
