@@ -41,8 +41,10 @@ public static class Program
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
-			if (!Run(Words(line))) Console.WriteLine(usage);
+			List<string> words = Words(line);
+			if (!Run(words)) Console.WriteLine(usage);
 			if (!PlayerLoop.quit) Settle();
+			if (words[0] == "click" && !GUI.clickTaken) Console.WriteLine("No button took the click.");
 		}
 		return 0;
 	}

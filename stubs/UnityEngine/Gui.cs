@@ -75,6 +75,8 @@ namespace UnityEngine
 
 		/// <summary>The calls recorded in the last whole frame.</summary>
 		public static List<GuiCall> screen = new List<GuiCall>();
+		/// <summary>Whether a button took the last click.</summary>
+		public static bool clickTaken;
 		public static Color color = Color.white;
 		public static int depth;
 
@@ -109,6 +111,7 @@ namespace UnityEngine
 		{
 			pendingClick = text;
 			pendingClickIndex = index;
+			clickTaken = false;
 		}
 
 		/// <summary>The next vertical slider returns this value.</summary>
@@ -129,6 +132,7 @@ namespace UnityEngine
 			if (pendingClick == null || (text == string.Empty ? styleName : text) != pendingClick) return false;
 			if (pendingClickSeen++ != pendingClickIndex) return false;
 			pendingClick = null;
+			clickTaken = true;
 			return true;
 		}
 
