@@ -15,6 +15,23 @@ public class GameFlowTests : PlayerTest
 		Click("Play");
 	}
 
+	private static void GoHome()
+	{
+		Click("Embark");
+		Click("Star Shipping Inc.");
+		Click("Stay at Star Shipping Inc.");
+	}
+
+	/// <summary>Refuels on the last day with this much cash, which ends the game.</summary>
+	private static void EndGame(int cash)
+	{
+		GoHome();
+		GameStateCS.GameTime = 3 * 720 + 100;
+		GameStateCS.playerShip.cash = cash;
+		Click("End game");
+		Click("End the game ?");
+	}
+
 	private static void Slide(float value)
 	{
 		GUI.Slide(value);
@@ -91,9 +108,7 @@ public class GameFlowTests : PlayerTest
 	public void RefuelingStartsANewDayWithNewsAndTheBankAndRepairServeTheShip()
 	{
 		NewGame("Quick Game");
-		Click("Embark");
-		Click("Star Shipping Inc.");
-		Click("Stay at Star Shipping Inc.");
+		GoHome();
 		GameStateCS.GameTime = 300;
 		GameStateCS.playerShip.shipHealth = 90;
 
@@ -127,9 +142,7 @@ public class GameFlowTests : PlayerTest
 	public void TheShopSellsAnUpgradeForSpaceChips()
 	{
 		NewGame("Quick Game");
-		Click("Embark");
-		Click("Star Shipping Inc.");
-		Click("Stay at Star Shipping Inc.");
+		GoHome();
 		Click("Shop");
 		Click("Nano Cargo Crates");
 		Assert.Contains("Label \"+40 storage spaces\" [inGameStoreInfoRed]", Screen);
@@ -147,13 +160,7 @@ public class GameFlowTests : PlayerTest
 	public void TheLastRefuelEndsTheGameWithScoreRankAndChips()
 	{
 		NewGame("Quick Game");
-		Click("Embark");
-		Click("Star Shipping Inc.");
-		Click("Stay at Star Shipping Inc.");
-		GameStateCS.GameTime = 3 * 720 + 100;
-		GameStateCS.playerShip.cash = 6000;
-		Click("End game");
-		Click("End the game ?");
+		EndGame(6000);
 		Assert.Contains("Label \"Out of fuel packs.\" [GameOverLabel]", Screen);
 		Assert.Contains("Label \"5000\" [ScoreData]", Screen);
 		Assert.Contains("Label \"+5\" [GameOverData]", Screen);
@@ -187,5 +194,16 @@ public class GameFlowTests : PlayerTest
 		Assert.Equal(gameTime, GameStateCS.GameTime);
 		Assert.Equal(0, GameStateCS.currentLocation);
 		Assert.Contains("Label \"" + market + "\" [OrangeBigLabel]", Screen);
+	}
+
+	[Fact]
+	public void OnTheWebTheFinalScoreIsPostedToLeaderboard274()
+	{
+		Settings.platform = RuntimePlatform.WindowsWebPlayer;
+		Settings.srcValue = "http://game.example/play?platform=facebook";
+		NewGame("Quick Game");
+		EndGame(6000);
+		Assert.Equal(5000, drLeaderboards.userEntry.score);
+		Assert.Equal(2, drLeaderboards.userEntry.rank);
 	}
 }

@@ -306,16 +306,15 @@ namespace UnityEngine
 			get { return WWW.inFlight > 0 || coroutines.Any(c => !c.done); }
 		}
 
-		/// <summary>Runs frames until nothing is in flight (at most maxFrames), then one more for the screen.</summary>
+		/// <summary>Runs at least two frames (one takes the input, the next draws its screen), then until nothing is in flight (at most maxFrames).</summary>
 		public static void RunUntilIdle(int maxFrames = 3000)
 		{
 			for (int i = 0; i < maxFrames && !quit; i++)
 			{
 				RunFrame();
-				if (!busy) break;
+				if (i > 0 && !busy) break;
 				WWW.WaitForAny(20);
 			}
-			if (!quit) RunFrame();
 		}
 
 		/// <summary>Runs frames for this much game time.</summary>
