@@ -15,7 +15,7 @@ public class DataClassTests : PlayerTest
 	{
 		Run(drLockers.FetchLocker(2));
 		drLocker locker = drLockers.GetLocker(2);
-		Assert.Equal(new[] { "Hull Plate" }, locker.items.Select(i => i.name));
+		Assert.Equal(new[] { "Hull Plate" }, locker.slots.Select(s => s.item.name));
 
 		Run(drLockers.AddItem(17, 2, 3));
 		Run(drLockers.FetchLocker(2));
@@ -27,7 +27,7 @@ public class DataClassTests : PlayerTest
 		Run(drLockers.TransferItem(2, 2, fuel.slotId, 5, null));
 		Run(drLockers.FetchLocker(2));
 		Run(drLockers.FetchLocker(5));
-		Assert.Equal(new[] { "Hull Plate" }, locker.items.Select(i => i.name));
+		Assert.Equal(new[] { "Hull Plate" }, locker.slots.Select(s => s.item.name));
 		Assert.Equal(2, drLockers.GetLocker(5).slots.Single().quantity);
 		Assert.Equal(new drLocker[] { locker, null }, drLockers.GetLockers(2, 9));
 	}

@@ -104,6 +104,23 @@ public class GameRuleTests : PlayerTest
 	}
 
 	[Fact]
+	public void BadNewsTakesGoodsAndCashButNeverMoreThanHeld()
+	{
+		int taken = 0;
+		for (int i = 0; i < 5; i++)
+		{
+			GameStateCS.inventoryCommodities[0] = 40;
+			Ship.cash = 1000;
+			GameStateCS.todaysNews = GameStateCS.GameNewsFactory.CreateNews(GameStateCS.NewsType.bandits);
+			GameStateCS.applyNews();
+			Assert.InRange(GameStateCS.inventoryCommodities[0], 27, 40);
+			Assert.InRange(Ship.cash, 0, 1000);
+			taken += 40 - GameStateCS.inventoryCommodities[0] + 1000 - Ship.cash;
+		}
+		Assert.True(taken > 0);
+	}
+
+	[Fact]
 	public void EncounterOutcomes()
 	{
 		GameStateCS.GameEventEnemy enemy = (GameStateCS.GameEventEnemy)GameStateCS.GameEventFactory.CreateEvent(GameStateCS.GameEventType.enemy);

@@ -129,6 +129,17 @@ public class SdkTests : PlayerTest
 	}
 
 	[Fact]
+	public void TheOnScreenConsoleShowsTheLogOnlyWhenTurnedOn()
+	{
+		drConsole.Log("hidden");
+		drClient.verboseOutputInConsole = true;
+		drConsole.Log("Saved", LogType.Warning);
+		PlayerLoop.RunFrame();
+		Assert.Contains("Label \"Warning: Saved\"", Screen);
+		Assert.DoesNotContain("hidden", Screen);
+	}
+
+	[Fact]
 	public void TimeAndApiCallsLeft()
 	{
 		Run(drUtil.FetchTime());

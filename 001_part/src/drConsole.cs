@@ -11,14 +11,6 @@ public class drConsole : MonoBehaviour
 	private const int maxLines = 10;
 	private static List<string> _lines = new List<string>();
 
-	/// <summary>
-	/// The latest lines of the on-screen console, oldest first.
-	/// </summary>
-	public static string[] lines
-	{
-		get { return _lines.ToArray(); }
-	}
-
 	public static void Log(object message)
 	{
 		Log(message, LogType.Log);

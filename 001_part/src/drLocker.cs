@@ -42,19 +42,6 @@ public class drLocker
 		private set { _slots = value; }
 	}
 
-	public drItem[] items
-	{
-		get
-		{
-			List<drItem> items = new List<drItem>(slots.Length);
-			foreach (Slot slot in slots)
-			{
-				items.Add(slot.item);
-			}
-			return items.ToArray();
-		}
-	}
-
 	//---------------------
 	// Constructors
 	//---------------------

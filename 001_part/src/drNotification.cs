@@ -12,16 +12,6 @@ public class drNotification : MonoBehaviour
 	private string _message = string.Empty;
 	private Texture2D _icon;
 
-	public string title
-	{
-		get { return _title; }
-	}
-
-	public string message
-	{
-		get { return _message; }
-	}
-
 	public void SetInfo(string title, string message, Texture2D icon, bool stay)
 	{
 		_title = title;

@@ -164,10 +164,11 @@ namespace UnityEngine
 			random = new System.Random(seed);
 		}
 
-		/// <summary>The int overload excludes max, the float one includes it, as in Unity.</summary>
+		/// <summary>The int overload excludes max, the float one includes it, as in Unity; a max below min gives (max, min].</summary>
 		public static int Range(int min, int max)
 		{
-			return max <= min ? min : random.Next(min, max);
+			if (max == min) return min;
+			return max > min ? random.Next(min, max) : random.Next(max + 1, min + 1);
 		}
 
 		public static float Range(float min, float max)
