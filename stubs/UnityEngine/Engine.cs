@@ -152,7 +152,6 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Log(float f) { return (float)Math.Log(f); }
-		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
 	}
 
 	public static class Random
@@ -293,11 +292,6 @@ namespace UnityEngine
 			pixels[y * width + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[y * width + x];
-		}
-
 		public void Apply()
 		{
 		}
@@ -320,10 +314,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
 		}
 	}
 
@@ -402,7 +392,6 @@ namespace UnityEngine
 		public static float GetFloat(string key) { float v; return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue; }
-		public static bool HasKey(string key) { return Get(key) != null; }
 
 		public static void DeleteKey(string key)
 		{

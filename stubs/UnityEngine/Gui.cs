@@ -265,20 +265,12 @@ namespace UnityEngine
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static void FlexibleSpace() { }
-		public static void Space(float pixels) { }
 
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
-		{
-			return scrollPosition;
-		}
-
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options)
 		{
 			return scrollPosition;
 		}
