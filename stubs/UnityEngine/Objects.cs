@@ -180,6 +180,11 @@ namespace UnityEngine
 		private float yieldTime;
 		internal bool done;
 
+		internal bool timed
+		{
+			get { return waitingOn is WaitForSeconds; }
+		}
+
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
@@ -300,10 +305,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>True while a request is in flight or a routine still runs.</summary>
+		/// <summary>True while a request is in flight or a routine still runs; one that only waits out a timer does not count.</summary>
 		public static bool busy
 		{
-			get { return WWW.inFlight > 0 || coroutines.Any(c => !c.done); }
+			get { return WWW.inFlight > 0 || coroutines.Any(c => !c.done && !c.timed); }
 		}
 
 		/// <summary>Runs at least two frames (one takes the input, the next draws its screen), then until nothing is in flight (at most maxFrames).</summary>
