@@ -48,11 +48,29 @@ public static class Scenes
 				gui.MusicMenu = new AudioClip { name = "MusicMenu" };
 				for (int i = 0; i < gui.buttonClicks.Length; i++)
 					gui.buttonClicks[i] = new AudioClip { name = "ButtonClick" + i };
+				// The art GuiCS does not load itself: blank placeholders, each named after its field.
+				gui.fuelBar = Blank("fuelBar");
+				gui.fuelBarRed = Blank("fuelBarRed");
+				gui.fuelBarBlue = Blank("fuelBarBlue");
+				gui.fuelBarBlack = Blank("fuelBarBlack");
+				gui.shieldOK = Blank("shieldOK");
+				gui.shieldRed = Blank("shieldRed");
+				gui.headBoard = Blank("headBoard");
+				gui.buySellHeadboard = Blank("buySellHeadboard");
+				gui.emptySpace = Blank("emptySpace");
+				for (int i = 0; i < gui.storeIcons.Length; i++)
+					gui.storeIcons[i] = Blank("storeIcons[" + i + "]");
 			});
 			new GameObject("MusicObj").AddComponent<AudioSource>();
 			new GameObject("GUISFXObj").AddComponent<AudioSource>();
 			if (withSdkExample)
 				new GameObject("SdkExample").AddComponent<SdkExample>();
 		});
+	}
+
+	/// <summary>Missing art: a blank texture with a name the screen shows.</summary>
+	private static Texture Blank(string name)
+	{
+		return new Texture2D(1, 1) { name = name };
 	}
 }

@@ -2,6 +2,7 @@
 // prefs, resources, maths, colours, audio, networking settings), not Unity itself. Its settings come
 // from environment variables or from the program that hosts it (see Settings).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -92,7 +93,13 @@ namespace UnityEngine
 		/// <summary>There is no hosting web page: the call is printed.</summary>
 		public static void ExternalCall(string functionName, params object[] args)
 		{
-			Console.WriteLine("ExternalCall " + functionName + "(" + string.Join(", ", args.Select(a => a == null ? "null" : a.ToString())) + ")");
+			Console.WriteLine("ExternalCall " + functionName + "(" + Show(args) + ")");
+		}
+
+		/// <summary>The arguments as the page would read them: a list shows its items.</summary>
+		private static string Show(IEnumerable args)
+		{
+			return string.Join(", ", args.Cast<object>().Select(a => a == null ? "null" : a is IEnumerable list && !(a is string) ? "[" + Show(list) + "]" : a.ToString()));
 		}
 
 		/// <summary>There is no browser: the URL is printed.</summary>
