@@ -88,6 +88,7 @@ public class GameFlowTests : PlayerTest
 		Click("customStyles[10]");
 		Assert.Equal(3, GameStateCS.inventoryCommodities[0]);
 		Assert.Equal(1000 - 3 * price, GameStateCS.playerShip.cash);
+		Assert.Equal(0, GUI.unbalancedLayouts);
 	}
 
 	[Fact]

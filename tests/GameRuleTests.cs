@@ -121,6 +121,16 @@ public class GameRuleTests : PlayerTest
 	}
 
 	[Fact]
+	public void AFuelPackLengthensTheGameOnceThoughMoreIsBoughtAfter()
+	{
+		GameStateCS.Credits.FirstTime();
+		int gameLength = GameStateCS.GameLength;
+		Assert.True(((GameStateCS.StoreItem)GameStateCS.storeTable[18]).Buy());
+		Assert.True(((GameStateCS.StoreItem)GameStateCS.storeTable[0]).Buy());
+		Assert.Equal(gameLength + 1, GameStateCS.GameLength);
+	}
+
+	[Fact]
 	public void EncounterOutcomes()
 	{
 		GameStateCS.GameEventEnemy enemy = (GameStateCS.GameEventEnemy)GameStateCS.GameEventFactory.CreateEvent(GameStateCS.GameEventType.enemy);

@@ -116,6 +116,9 @@ public class SdkTests : PlayerTest
 	[Fact]
 	public void AFailedRequestLeavesTheCachesUntouched()
 	{
+		Run(drLeaderboards.FetchEntries(999, 5));
+		Assert.False(PlayerLoop.busy);
+		Assert.Null(drLeaderboards.GetLeaderboard(999));
 		drLeaderboard before = drLeaderboards.GetLeaderboard(274);
 		drLeaderboardEntry[] entries = before.entries;
 		drClient.secretKey = "wrong";
@@ -124,8 +127,21 @@ public class SdkTests : PlayerTest
 		Run(drWallets.FetchWallet(1));
 		Assert.Same(entries, drLeaderboards.GetLeaderboard(274).entries);
 		Assert.Null(drAchievements.latestAchievement);
+		Run(drWallets.Debit(1, 5));
+		Run(drWallets.Credit(1, 5));
+		Run(drWallets.Transfer(1, 5, 2));
 		Assert.Null(drWallets.GetWallet(1));
-		Assert.Throws<NullReferenceException>(() => Run(drWallets.Debit(1, 5)));
+	}
+
+	[Fact]
+	public void PausingTwiceBeforeResumingRestoresTheTimescale()
+	{
+		Time.timeScale = 0.5f;
+		drClient.PauseGame();
+		drClient.PauseGame();
+		Assert.Equal(0f, Time.timeScale);
+		drClient.ResumeGame();
+		Assert.Equal(0.5f, Time.timeScale);
 	}
 
 	[Fact]

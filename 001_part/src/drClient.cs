@@ -553,8 +553,9 @@ public class drClient : MonoBehaviour
 	/// </summary>
 	public static void PauseGame()
 	{
-		// Calling this twice without resuming saves 0 as gameTime, so ResumeGame then restores 0.
-		gameTime = Time.timeScale;
+		// A second pause before resuming keeps the timescale saved by the first.
+		if (Time.timeScale != 0f)
+			gameTime = Time.timeScale;
 		Time.timeScale = 0f;
 	}
 	

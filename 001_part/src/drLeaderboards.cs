@@ -175,7 +175,7 @@ public class drLeaderboards
 
 	/// <summary>
 	/// Entries need a cached leaderboard to attach to, so its info is fetched first and caching
-	/// retried; if that fetch fails the retry repeats the fetch again without end.
+	/// retried; if that fetch fails the entries are dropped.
 	/// </summary>
 	private static IEnumerator CacheEntriesCoroutine(ArrayList result, int leaderboardId)
 	{
@@ -185,7 +185,8 @@ public class drLeaderboards
         {
             drConsole.Log("Fetching information for leaderboard " + leaderboardId);
             yield return drClient.client.StartCoroutine(FetchLeaderboard(leaderboardId));
-            yield return CacheEntries(result, leaderboardId);
+            if (GetLeaderboard(leaderboardId) != null)
+                yield return CacheEntries(result, leaderboardId);
         }
         else
         {

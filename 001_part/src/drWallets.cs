@@ -37,8 +37,7 @@ public class drWallets
 	}
 
 	/// <summary>
-	/// A wallet missing after the fetch, for example because the request failed, stays null and the
-	/// next call throws.
+	/// A wallet missing after the fetch, for example because the request failed, ends the call unchanged.
 	/// </summary>
 	public static IEnumerator Debit(int walletId, int amount)
 	{
@@ -47,6 +46,8 @@ public class drWallets
 		{
 			yield return drClient.client.StartCoroutine(FetchWallet(walletId));
 			wallet = GetWallet(walletId);
+			if (wallet == null)
+				yield break;
 		}
 		yield return wallet.Debit(amount);
 	}
@@ -59,13 +60,16 @@ public class drWallets
 			yield return drClient.client.StartCoroutine(FetchWallet(walletId));
 			wallet = GetWallet(walletId);
 			if (wallet == null)
+			{
                 Debug.Log("ee");
+				yield break;
+			}
 		}
 		yield return wallet.Credit(amount);
 	}
 
 	/// <summary>
-	/// Same lazy fetch as Debit and Credit, with the same null case when the fetch fails.
+	/// Same lazy fetch as Debit and Credit, with the same stop when the fetch fails.
 	/// </summary>
 	public static IEnumerator Transfer(int walletId, int amount, int toUserId)
 	{
@@ -74,6 +78,8 @@ public class drWallets
 		{
 			yield return drClient.client.StartCoroutine(FetchWallet(walletId));
 			wallet = GetWallet(walletId);
+			if (wallet == null)
+				yield break;
 		}
 		yield return wallet.Transfer(amount, toUserId);
 	}

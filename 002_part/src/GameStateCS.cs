@@ -1658,7 +1658,8 @@ public class GameStateCS:ISerializable{
 		
 		public Outcome GetOucome(SituationType situationType,bool won) {
 			float inventoryRand=0.5f;
-			// Escorts are used up by any encounter, whether it is won or lost.
+			// Difficulty counts the escorts, which are used up by any encounter, whether it is won or lost.
+			string difficulty = Difficulty();
 			escorts = 0;
 			Outcome res=new Outcome();
 			res.situation=situationType;
@@ -1710,7 +1711,7 @@ public class GameStateCS:ISerializable{
 					}
 					// This compares against the exact markup string Difficulty returns, so editing
 					// that text changes whether this achievement can unlock.
-					if (Difficulty() == "<red>Impossible</red>")
+					if (difficulty == "<red>Impossible</red>")
 						achivements.unlockAchivement(Achivements.AchivementType.winImpossibleFight);
 					if ((int)enemyType < achivements.enemyTypes.Length)
 						achivements.enemyTypes[(int)enemyType] = true;
@@ -2551,8 +2552,8 @@ public class GameStateCS:ISerializable{
 					return;
 				Debug.Log("init vals ");
 				// Bonuses are rebuilt from the owned item list each time, so removing an item's
-				// effect only needs a recompute. gameTime items add to GameLength, which initVals
-				// does not reset.
+				// effect only needs a recompute. A gameTime item adds to GameLength, which initVals
+				// does not reset, only when it is the item just added.
 				initVals();
 				foreach(int idx in playerShip.itemsInventory.myArray) {
                     // Item indices with no store entry are skipped, for example after storeTable
@@ -2578,7 +2579,8 @@ public class GameStateCS:ISerializable{
                             affectedShipStrength += affected.amount;
 							break;
 						case AffectedShipValueType.gameTime:
-							GameLength+=affected.amount;
+							if (idx == playerShip.itemsInventory.myArray[playerShip.itemsInventory.myArray.Length - 1])
+								GameLength+=affected.amount;
 							break;
 						}
 					}

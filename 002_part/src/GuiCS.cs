@@ -223,7 +223,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		if (PlatformDependent.showLeaderboards && drClient.isReady)
 		{
 			Rect rect = new Rect(0, 0, Screen.width, Screen.height);
-			GUI.Window(0, rect, LeaderboardWindow, "Leaderboard");
+			GUI.Window(2, rect, LeaderboardWindow, "Leaderboard");
 		}
 		
 		switch (screenName)
@@ -2936,6 +2936,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 					selectCommodity = -1;
 					SaveGame();
 					playRandomButtonSound();
+					GUILayout.EndArea();
 					return;
 				}
 				GUILayout.EndArea();
@@ -2951,6 +2952,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 					selectCommodity = -1;
 					SaveGame();
 					playRandomButtonSound();
+					GUILayout.EndArea();
 					return;
 				}
 				GUILayout.EndArea();

@@ -77,6 +77,8 @@ namespace UnityEngine
 		public static List<GuiCall> screen = new List<GuiCall>();
 		/// <summary>Whether a button took the last click.</summary>
 		public static bool clickTaken;
+		/// <summary>How many OnGUI calls ended with a layout group or area left open, or closed one too many.</summary>
+		public static int unbalancedLayouts;
 		public static Color color = Color.white;
 		public static int depth;
 
@@ -92,6 +94,16 @@ namespace UnityEngine
 			screen = new List<GuiCall>();
 			pendingClick = null;
 			pendingSlider = null;
+			unbalancedLayouts = 0;
+		}
+
+		/// <summary>As Unity does when an OnGUI ends, logs an error if its Begin and End layout calls do not match.</summary>
+		internal static void EndOnGUI()
+		{
+			if (GUILayout.openGroups == 0) return;
+			Debug.Log("GUI Error: layout groups are not balanced (" + GUILayout.openGroups + " left open).");
+			unbalancedLayouts++;
+			GUILayout.openGroups = 0;
 		}
 
 		internal static void BeginFrame()
@@ -262,19 +274,23 @@ namespace UnityEngine
 			return GUI.Window(id, screenRect, func, text);
 		}
 
-		public static void BeginArea(Rect screenRect) { }
-		public static void EndArea() { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
+		/// <summary>Areas, groups and scroll views begun and not yet ended in this OnGUI.</summary>
+		internal static int openGroups;
+
+		public static void BeginArea(Rect screenRect) { openGroups++; }
+		public static void EndArea() { openGroups--; }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { openGroups++; }
+		public static void EndHorizontal() { openGroups--; }
+		public static void BeginVertical(params GUILayoutOption[] options) { openGroups++; }
+		public static void EndVertical() { openGroups--; }
 		public static void FlexibleSpace() { }
 
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
 		{
+			openGroups++;
 			return scrollPosition;
 		}
 
-		public static void EndScrollView() { }
+		public static void EndScrollView() { openGroups--; }
 	}
 }

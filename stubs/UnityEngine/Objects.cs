@@ -291,7 +291,11 @@ namespace UnityEngine
 			foreach (Coroutine coroutine in coroutines.ToList()) coroutine.Step();
 			coroutines.RemoveAll(c => c.done);
 			GUI.BeginFrame();
-			foreach (MonoBehaviour behaviour in Behaviours()) behaviour.Call("OnGUI");
+			foreach (MonoBehaviour behaviour in Behaviours())
+			{
+				behaviour.Call("OnGUI");
+				GUI.EndOnGUI();
+			}
 			GUI.EndFrame();
 			if (quit)
 			{
