@@ -101,7 +101,7 @@ namespace UnityEngine
 		internal static void EndOnGUI()
 		{
 			if (GUILayout.openGroups == 0) return;
-			Debug.Log("GUI Error: layout groups are not balanced (" + GUILayout.openGroups + " left open).");
+			Debug.Log("GUI Error: layout groups are not balanced (" + GUILayout.openGroups + " more begun than ended).");
 			unbalancedLayouts++;
 			GUILayout.openGroups = 0;
 		}
