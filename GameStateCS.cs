@@ -113,9 +113,6 @@ public class GameStateCS:ISerializable{
         System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(type);
         System.Xml.XmlWriter xmlWriter = new System.Xml.XmlTextWriter(stream, Encoding.UTF8);
         ser.Serialize(xmlWriter, obj);
-        // The writer's base stream is the same MemoryStream, so this reads back the bytes just
-        // written.
-        stream = (MemoryStream) ((System.Xml.XmlTextWriter)xmlWriter).BaseStream;
 
         string retVal = Encoding.UTF8.GetString(stream.ToArray());
 
@@ -130,7 +127,6 @@ public class GameStateCS:ISerializable{
         System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(typeof(GameEvent));
         System.Xml.XmlWriter xmlWriter = new System.Xml.XmlTextWriter(stream, Encoding.UTF8);
         ser.Serialize(xmlWriter, obj);
-        stream = (MemoryStream)((System.Xml.XmlTextWriter)xmlWriter).BaseStream;
 
         string retVal = Encoding.UTF8.GetString(stream.ToArray());
 
@@ -904,9 +900,7 @@ public class GameStateCS:ISerializable{
 
         public override string eventText {
             get {
-                string retVal = "Found some space wreckage on the way.";
-
-                return retVal;
+                return "Found some space wreckage on the way.";
             }
         }
 
@@ -920,9 +914,7 @@ public class GameStateCS:ISerializable{
         {
             get
             {
-                string res = string.Empty;
-                string tempres = GameStateCS.commodityText(comWreckFound);
-                res += tempres;
+                string res = GameStateCS.commodityText(comWreckFound);
                 if (cashFound > 0)
                     res += "<green>‡" + cashFound + "</green> Star Bucks";
                                 
@@ -948,7 +940,7 @@ public class GameStateCS:ISerializable{
 				comWreckFound[j]=new CommodityVec();
 				comWreckFound[j].commodity=j;
 				if (Random.Range(0,100)>75) {
-					comWreckFound[j].amount=(int)Random.Range(1,inventoryCommoditiesTypical[j]/4);
+					comWreckFound[j].amount=Random.Range(1,inventoryCommoditiesTypical[j]/4);
 				}
 				else {
 					comWreckFound[j].amount=0;
@@ -1004,10 +996,7 @@ public class GameStateCS:ISerializable{
         {
             get
             {
-                string res = "You found:\n";
-                string tempres = GameStateCS.commodityText(comWreckFound);
-                res += tempres;
-                return res;
+                return "You found:\n" + GameStateCS.commodityText(comWreckFound);
             }
         }
 
@@ -1020,12 +1009,12 @@ public class GameStateCS:ISerializable{
         public override void applyEvent(int inLoc){
 			destination=inLoc;
             travelTime = defaultTravelTime(destination);
-			commodityFound=(int)Random.Range(0,NumCommodities);
+			commodityFound=Random.Range(0,NumCommodities);
 			comWreckFound[0]=new CommodityVec();
 			comWreckFound[0].commodity=commodityFound;
 			// Example: commodity 0 (typical 15) yields 8..29 units, limited by free space when
 			// added.
-			comWreckFound[0].amount=(int)Random.Range(inventoryCommoditiesTypical[commodityFound]/2+1,inventoryCommoditiesTypical[commodityFound]*2);
+			comWreckFound[0].amount=Random.Range(inventoryCommoditiesTypical[commodityFound]/2+1,inventoryCommoditiesTypical[commodityFound]*2);
 			int totSpace=playerShip.totalSize-getTotalInv();
 			int addAmount=Mathf.Min(totSpace,comWreckFound[0].amount);				
 			inventoryCommodities[commodityFound]+=addAmount;
@@ -1205,7 +1194,7 @@ public class GameStateCS:ISerializable{
 				// The new destination is drawn from 0..NumLocations inclusive of home and is
 				// always different from the requested one. The trip then reports failure, so
 				// callers know the ship did not arrive where asked.
-				destination=(int)Random.Range(0,NumLocations+1);
+				destination=Random.Range(0,NumLocations+1);
 			}
 			travelTime=defaultTravelTime(destination);
             achivements.updateAchivementCriteria(Achivements.AchivementType.wormholes3, 1);
@@ -1287,9 +1276,7 @@ public class GameStateCS:ISerializable{
 
         public override string eventText {
             get {
-                string retVal = "You had to travel through a thick astroids belt.\nYou barely manged with your lives...";
-
-                return retVal;
+                return "You had to travel through a thick astroids belt.\nYou barely manged with your lives...";
             }
         }
 
@@ -1345,25 +1332,24 @@ public class GameStateCS:ISerializable{
 		{
             string retVal = string.Empty;
             int playerStrength = playerShip.shipStrength + playerShip.affectedShipValues.affectedShipStrength + escorts;
-            int enemyStr = enemyStrength;
 
-            if (playerStrength == enemyStr)
+            if (playerStrength == enemyStrength)
 			{
 				retVal="Normal";
 			}
-			if (playerStrength > enemyStr) {
+			if (playerStrength > enemyStrength) {
 				// Example: player 10 against enemy 6. 10 > 6*1.5 = 9, so this reads "Piece of
 				// cake". Against enemy 16, 10*1.5 = 15 < 16, so it reads "Impossible".
-				if(playerStrength>enemyStr*1.5f) {
+				if(playerStrength>enemyStrength*1.5f) {
 	                retVal="<green>Piece of cake!</green>";
 				} 
 				else {
 					retVal="<green>Easy</green>";
 				}
 			}
-            if (playerStrength < enemyStr)
+            if (playerStrength < enemyStrength)
 			{
-				if(playerStrength *1.5f<enemyStr) {
+				if(playerStrength *1.5f<enemyStrength) {
 					retVal="<red>Impossible</red>";
 				} else {
 	                retVal="<red>Hard</red>";
@@ -1575,10 +1561,8 @@ public class GameStateCS:ISerializable{
 			string tempres=GameStateCS.commodityText(outcome.cVec);
 			if (outcome.won) {
 				res+=tempres;
-                string tres = string.Empty;
                 if (outcome.cash > 0)
-                    tres = "<green> +‡" + outcome.cash + "</green> Star Bucks\n";
-                res+=tres;
+                    res += "<green> +‡" + outcome.cash + "</green> Star Bucks\n";
 				if (outcome.fuelPacks>0) {
                     res+="<green>+" + outcome.fuelPacks + "</green> fuel packs\n";
 				}
@@ -1639,14 +1623,14 @@ public class GameStateCS:ISerializable{
 			strDiff=Mathf.Min(strDiff,7);
 			Debug.Log("effectiveArmor "+ totalEffArmor+" strDiff " + strDiff);
 			if (enemyType==EnemyType.Pirates || enemyType==EnemyType.Competitor) {
-				res.damage=(int)(((float)Random.Range(10+5*strDiff,20+7*strDiff))/(totalEffArmor/10.0f));
+				res.damage=(int)(Random.Range(10+5*strDiff,20+7*strDiff)/(totalEffArmor/10.0f));
 				// Pirates and rivals take 50–80% of cash plus bank, but never more than the cash
 				// on hand. Monsters only cause damage.
 				res.cash=(int)Random.Range(TotalCash.totalcash*-0.5f,TotalCash.totalcash*-0.8f);
 				res.cash=Mathf.Max(res.cash,-playerShip.cash);
 				inventoryFactor=1.0f;
 			} else {
-				res.damage=(int)(((float)Random.Range(15+3*strDiff,30+10*strDiff))/(totalEffArmor/10.0f));
+				res.damage=(int)(Random.Range(15+3*strDiff,30+10*strDiff)/(totalEffArmor/10.0f));
 			}
 			playerShip.shipHealth-=res.damage;
 			Cash.Add(res.cash);
@@ -1801,7 +1785,7 @@ public class GameStateCS:ISerializable{
 			destination=currentLocation;
 			// Launch failure costs 60..89 units, but always leaves at least 5 before day end, and
 			// the ship stays where it is.
-			fuelLost=60+(int)Random.Range(0,30);;
+			fuelLost=60+Random.Range(0,30);
 			fuelLost=Mathf.Min(fuelLost,timeLeftUntilEndOfDay()-5);
 			GameTime+=fuelLost;
 			travelTime=0;
@@ -1972,8 +1956,7 @@ public class GameStateCS:ISerializable{
         }
 
         public override AffectedValues getAffectedValues() {
-			AffectedValues retVal=new AffectedValues();
-            return retVal;
+            return new AffectedValues();
         }
         #endregion
     }
@@ -1998,8 +1981,7 @@ public class GameStateCS:ISerializable{
 
         public override string newsText {
             get {
-                string retVal = "You get an offer to upgrade your ship\n";
-                return retVal;                
+                return "You get an offer to upgrade your ship\n";
             }
         }
 
@@ -2014,8 +1996,7 @@ public class GameStateCS:ISerializable{
         }
 
         public override AffectedValues getAffectedValues() {
-			AffectedValues retVal=new AffectedValues();
-            return retVal;
+            return new AffectedValues();
         }
 
 		public void upgradeShip(bool one) {
@@ -2353,13 +2334,12 @@ public class GameStateCS:ISerializable{
 			myArray[newLen]=obj;
 		}
 		public bool Contains(int obj) {
-			bool retVal=false;
 			foreach(int i in myArray) {
 				if (i==obj) {
 					return true;
 				}
 			}
-			return retVal;
+			return false;
 		}
 	}
 	

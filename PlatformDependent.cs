@@ -208,8 +208,7 @@ public class PlatformDependent : MonoBehaviour {
 #endregion
 	
 	public static string GetPlayerName() {
-		string playerName = string.Empty;
-		return playerName;
+		return string.Empty;
 	}
 
 	public static void Vibrate() {

@@ -77,7 +77,7 @@ public class drAchievements
 		{
 			// latestAchievement is replaced only on success, so a failed award leaves the previous
 			// value in place.
-			latestAchievement = new drAchievement((Hashtable)www.hashtable);
+			latestAchievement = new drAchievement(www.hashtable);
 			drConsole.Log("Awarded achievement: " + latestAchievement.name);
 		}
 	}
