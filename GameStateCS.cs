@@ -249,8 +249,8 @@ public class GameStateCS:ISerializable{
 
     public static string GetLocationName()
     {
-        // 3 is the home index (NumLocations). Every other index names a market planet.
-        return currentLocation==3?homeName:locationNames[currentLocation];
+        // NumLocations is the home index. Every other index names a market planet.
+        return currentLocation==NumLocations?homeName:locationNames[currentLocation];
     }
 
 	public GameStateCS() {
@@ -441,10 +441,10 @@ public class GameStateCS:ISerializable{
 			travelTime=timeLeftUntilEndOfDay()-2;
 		}
 		GameTime+=travelTime;
-		// Achievement ids for travel events start at 59 and follow GameEventType order. For
-		// example, wreckage (3) unlocks achievement 62. Reordering either enum shifts which
-		// achievement unlocks.
-		achivements.unlockAchivement((Achivements.AchivementType)(59+(int)travelEvent.eventType));
+		// Achievement ids for travel events start at travelNoEvent (59) and follow GameEventType
+		// order. For example, wreckage (3) unlocks achievement 62. Reordering either enum shifts
+		// which achievement unlocks.
+		achivements.unlockAchivement((Achivements.AchivementType)((int)Achivements.AchivementType.travelNoEvent+(int)travelEvent.eventType));
 		return true;
 	}
 
@@ -711,9 +711,9 @@ public class GameStateCS:ISerializable{
 		}
 		todaysNews=GameNewsFactory.CreateRandomNews();
 		applyNews();
-		// News achievements start at 53 and follow NewsType order. For example, bandits (4)
+		// News achievements start at newsNoNews (53) and follow NewsType order. For example, bandits (4)
 		// unlocks achievement 57. Both enums must keep their order.
-		achivements.unlockAchivement((Achivements.AchivementType)(53+(int)todaysNews.newsType));
+		achivements.unlockAchivement((Achivements.AchivementType)((int)Achivements.AchivementType.newsNoNews+(int)todaysNews.newsType));
 		if (todaysNews.newsType==NewsType.noNews) {
 			achivements.updateAchivementCriteria(Achivements.AchivementType.NoNews3times, 1);
 		}
@@ -765,8 +765,8 @@ public class GameStateCS:ISerializable{
 		Debug.Log("Checking for achivements length");
 		// The stored achievements are reset when the array length differs from the 69 entries this
 		// build expects, just as when the version differs.
-		if (achivements.EarnedAchievements.Length!=69) {
-			Debug.Log(loaded.EarnedAchievements.Length+"!="+69);
+		if (achivements.EarnedAchievements.Length!=(int)Achivements.AchivementType.last) {
+			Debug.Log(loaded.EarnedAchievements.Length+"!="+(int)Achivements.AchivementType.last);
 			achivements.Reset();
 		}
 		Debug.Log(achivements.EarnedAchievements+" "+achivements.EarnedAchievements[0]+" "+achivements.EarnedAchievements[1]);

@@ -311,11 +311,11 @@ private const float labelDistanceFromPlanet = 0.33f;
 	
 	void LeaderboardWindow(int i)
 	{
-		drLeaderboard leaderboard = drLeaderboards.GetLeaderboard(274);
+		drLeaderboard leaderboard = drLeaderboards.GetLeaderboard(PlatformDependent.leaderboardId);
 		
 		if (leaderboard == null)
 		{
-			GUILayout.Label("No leaderboard with ID " + 274 + " exists.");
+			GUILayout.Label("No leaderboard with ID " + PlatformDependent.leaderboardId + " exists.");
 			if (GUILayout.Button("Close"))
 				PlatformDependent.showLeaderboards = false;
 			return;
@@ -388,10 +388,10 @@ private const float labelDistanceFromPlanet = 0.33f;
 		if (newScore > oldScore)
 		{
 			Debug.Log("Submitting socre + "+newScore);
-			yield return StartCoroutine(drLeaderboards.PostScore(274, newScore));
+			yield return StartCoroutine(drLeaderboards.PostScore(PlatformDependent.leaderboardId, newScore));
 			
 			//fetch the entry to display the current player's entry
-			StartCoroutine(drLeaderboards.FetchEntry(274, localUser.id));
+			StartCoroutine(drLeaderboards.FetchEntry(PlatformDependent.leaderboardId, localUser.id));
 			Debug.Log("Done!");
 		}
 	}
@@ -779,7 +779,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 
 	string timeString()
 	{
-		int packsUsed = GameStateCS.GameTime/60/12 + 1;
+		int packsUsed = GameStateCS.GameTime/60/GameStateCS.DayLength + 1;
 		return string.Empty+(GameStateCS.GameLength - packsUsed);
 	}
 
@@ -802,7 +802,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	void RenderHUD()
 	{
 		Texture hudTex = hud;
-		if (GameStateCS.currentLocation < 3)
+		if (GameStateCS.currentLocation < GameStateCS.NumLocations)
 			hudTex = planetHud[GameStateCS.currentLocation];
 		RenderBG(hudTex);
 		RenderMenuButton();
@@ -828,7 +828,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 
 	void RenderPlanetBG()
 	{
-		if (GameStateCS.currentLocation > 3) return;
+		if (GameStateCS.currentLocation > GameStateCS.NumLocations) return;
 		RenderAcceleratedBG(planetBGs[GameStateCS.currentLocation]);
 	}
 
@@ -850,7 +850,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	void RenderFuelFrame()
 	{
 		Texture frameTex = fuelFrame[0];
-		if (GameStateCS.currentLocation < 3)
+		if (GameStateCS.currentLocation < GameStateCS.NumLocations)
 			frameTex = fuelFrame[GameStateCS.currentLocation];
 		UnityEngine.Rect frameRect = new Rect(0, Screen.height * 0.125f, Screen.width * 0.53333336f, Screen.height * 0.1f);
 		if (HD.isHDTextures3x4())
@@ -965,7 +965,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 			GameStateCS.achivements.unlockAchivement(Achivements.AchivementType.Finished);
 			if (GetRank(score) < 13)
 			{
-				GameStateCS.achivements.unlockAchivement((Achivements.AchivementType)(39 + GetRank(score)));
+				GameStateCS.achivements.unlockAchivement((Achivements.AchivementType)((int)Achivements.AchivementType.rank0 + GetRank(score)));
 			}
 		}
 		renderScore(score);
@@ -1000,8 +1000,8 @@ private const float labelDistanceFromPlanet = 0.33f;
 			GameStateCS.Credits.credits += chipsEarned;
 			GameStateCS.achivements.updateAchivementCriteria(Achivements.AchivementType.earnMoreThan1000Credits, chipsEarned);
 			PlatformDependent.SubmitChips(GameStateCS.Credits.credits);
-			PlatformDependent.SubmitAllTimeChips(GameStateCS.achivements.criteriaStanding[14]);
-			Debug.Log("Criteria standging earned chips" + GameStateCS.achivements.criteriaStanding[14]);
+			PlatformDependent.SubmitAllTimeChips(GameStateCS.achivements.criteriaStanding[(int)Achivements.AchivementType.earnMoreThan1000Credits]);
+			Debug.Log("Criteria standging earned chips" + GameStateCS.achivements.criteriaStanding[(int)Achivements.AchivementType.earnMoreThan1000Credits]);
 			PlayerPrefs.SetInt("NotFirstTimePlaying", 1);
 			int timesPlayed = PlayerPrefs.GetInt("TimePlaying", 0);
 			PlayerPrefs.SetInt("TimePlaying", timesPlayed + 1);
@@ -2059,7 +2059,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	}
 	string ArrivedStr()
 	{
-		if (GameStateCS.currentLocation == 3)
+		if (GameStateCS.currentLocation == GameStateCS.NumLocations)
 			return RandomTip();
 		int femalePercent;
 		string[] birds = new string[]{"Konkrateeka","Wakachoochoo","Gonzo"};
@@ -2113,7 +2113,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		if(ActionButton("Continue"))
 		{
 			PlatformDependent.HideAdmob();
-			if (GameStateCS.currentLocation == 3 )
+			if (GameStateCS.currentLocation == GameStateCS.NumLocations )
 				screenName = ScreenName.hangar;
 			else 
 				screenName = ScreenName.buySell;
@@ -2538,7 +2538,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		case BankState.Borrow:
 			int maxBorrow = Mathf.Min(10000,
 			                          Mathf.Min(GameStateCS.TotalCash.totalcash * 5, 
-			                                    30000 - GameStateCS.playerShip.debt));
+			                                    GameStateCS.MaxDebt - GameStateCS.playerShip.debt));
 			if (maxBorrow > 0)
 			{
 				renderSliderActiveBackground();
@@ -2829,7 +2829,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 
 	void RenderLocation()
 	{
-		if (GameStateCS.currentLocation >= 3)
+		if (GameStateCS.currentLocation >= GameStateCS.NumLocations)
 		{
 			Debug.Log("location isn't a planet");
 			screenName = ScreenName.map;
@@ -2847,7 +2847,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		bool isSoldOut = false;
 		GUILayout.BeginArea(mainAreaRect());
 		GUILayout.BeginVertical();
-		for (int commodity =0; commodity < 3 ; commodity++)
+		for (int commodity =0; commodity < GameStateCS.NumCommodities ; commodity++)
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(GameStateCS.commoditiesNames[commodity],UnityEngine.GUI.skin.customStyles[6]);
@@ -3027,14 +3027,14 @@ private const float labelDistanceFromPlanet = 0.33f;
 		GUI.DrawTexture( new Rect(Screen.width * homePos.x , 
 		                          Screen.height * homePos.y,
 		                          planetSize(), planetSize() ), 
-		                 destination == 3 ?homeSpriteFocus:homeSprite);	
+		                 destination == GameStateCS.NumLocations ?homeSpriteFocus:homeSprite);	
 		GUI.Label(new Rect(Screen.width * homePos.x , 
 		                   Screen.height * homePos.y + planetSize()  * labelDistanceFromPlanet, 
 		                   planetSize(), planetSize()),
 		          GameStateCS.homeName,
 		          UnityEngine.GUI.skin.customStyles[5]);
 		
-		for (int p=0;p<3;p++)
+		for (int p=0;p<GameStateCS.NumLocations;p++)
 		{
 			GUI.DrawTexture( new Rect(Screen.width * planetPos[p].x , 
 			                          Screen.height * planetPos[p].y,
@@ -3176,7 +3176,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		lowerRaiseDronesButton();
 
 		if ( GUI.Button(dronesButtonRect(), string.Empty, "DronesButton") && 
-			(destination >=0 && destination < 3 && destination != GameStateCS.currentLocation))
+			(destination >=0 && destination < GameStateCS.NumLocations && destination != GameStateCS.currentLocation))
 		{
 			playRandomButtonSound();
 			screenName = ScreenName.escort;
@@ -3187,7 +3187,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		GUI.DrawTexture( new Rect(Screen.width * homePos.x , 
 		                          Screen.height * homePos.y,
 		                          planetSize(), planetSize() ), 
-		                 destination == 3 ?homeSpriteFocus:homeSprite);	
+		                 destination == GameStateCS.NumLocations ?homeSpriteFocus:homeSprite);	
 		
 		if (GUI.Button(new Rect(Screen.width * homePos.x , 
 		                        Screen.height * homePos.y,
@@ -3206,7 +3206,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 			lowerRaise = true;
 		}
 		
-		for (int p=0;p<3;p++)
+		for (int p=0;p<GameStateCS.NumLocations;p++)
 		{
 			if (!GameStateCS.canAddTime(GameStateCS.defaultTravelTime(p)))
 			{
@@ -3281,7 +3281,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	
 	void rednderMapSlider()
 	{
-		if (destination < 0 || destination == 3) return;//case home - no drones
+		if (destination < 0 || destination == GameStateCS.NumLocations) return;//case home - no drones
 		renderSliderActiveBackground();
 		
 		GameStateCS.escortPrice = Mathf.Max(100 , GameStateCS.NetWorth() / 30 );
@@ -3292,7 +3292,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	
 	void RenderDestinationFuel()
 	{
-		if (destination  == 3 && GameStateCS.timeLeftAfterTravel(destination) < 0.0f)
+		if (destination  == GameStateCS.NumLocations && GameStateCS.timeLeftAfterTravel(destination) < 0.0f)
 		{
 			RenderFuel(0.0f,fuelBarBlue);
 			RenderFuelFrame();			
@@ -3314,7 +3314,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 			string strTravel = "Travel to ";
 			if (destination == GameStateCS.currentLocation)
 				strTravel = "Stay at ";
-			if (destination == 3)
+			if (destination == GameStateCS.NumLocations)
 			{
 				if(ActionButton(strTravel+GameStateCS.homeName))
 				{
@@ -3349,7 +3349,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	}
 	void RenderEscort()
 	{
-		if (destination  >= 3 || destination < 0)
+		if (destination  >= GameStateCS.NumLocations || destination < 0)
 		{
 			screenName = ScreenName.map;
 			return;
@@ -3450,7 +3450,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	{
 		GUILayout.BeginArea(mapButtonRect());
 		ScreenName buysellName  = ScreenName.buySell;
-		if (GameStateCS.currentLocation == 3) buysellName = ScreenName.hangar;
+		if (GameStateCS.currentLocation == GameStateCS.NumLocations) buysellName = ScreenName.hangar;
 		if (GUILayout.Button(string.Empty,UnityEngine.GUI.skin.customStyles[23]))
 		{
 			screenName = buysellName;
@@ -3495,14 +3495,14 @@ private const float labelDistanceFromPlanet = 0.33f;
 		}
 		GUILayout.EndVertical();
 		GUILayout.EndArea();
-		for (int i=0;i<3;i++)
+		for (int i=0;i<GameStateCS.NumLocations;i++)
 		{
 			
 			GUI.Label(CommodityNameAreaInHud(i), GameStateCS.locationNames[i],
 			          i == GameStateCS.currentLocation? UnityEngine.GUI.skin.customStyles[15]:UnityEngine.GUI.skin.customStyles[16] );
 			GUILayout.BeginArea(CommodityPricesAreInHud(i));
 			GUILayout.BeginVertical();
-			for (int j=0;j<3;j++)
+			for (int j=0;j<GameStateCS.NumCommodities;j++)
 			{
 				GUILayout.Label("‡"+GameStateCS.commoditiesPriceLocatoinMatrix[i,j], i == GameStateCS.currentLocation? UnityEngine.GUI.skin.customStyles[13]:UnityEngine.GUI.skin.customStyles[14] );
 			}
@@ -3539,7 +3539,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		GUIStyle labelNegev = UnityEngine.GUI.skin.customStyles[14];
 		GUIStyle basestyleToManupolate = labelNegev ;
 
-		for (int i=0;i<3;i++)
+		for (int i=0;i<GameStateCS.NumCommodities;i++)
 		{
 			basestyleToManupolate = labelNegev ;
 			if (infoChange != RenderInfoChanges.noInfoChange && avs != null && avs.inventoryComodityVec != null)
@@ -3683,7 +3683,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		screenMenuBGs[(int)ScreenName.pauseMenu] = (Texture) Resources.Load(Prefix+"pause");
 	    screenMenuBGs[(int)ScreenName.website] = screenMenuBGs[(int)ScreenName.pauseMenu];
 
-		planetBGs[3] = (Texture) Resources.Load(Prefix+"Colonies/SpaceStation1");
+		planetBGs[GameStateCS.NumLocations] = (Texture) Resources.Load(Prefix+"Colonies/SpaceStation1");
 
 		for (int i=0;i< 6;i++)
 		{
@@ -3775,7 +3775,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		GameLost = (Texture) Resources.Load(Prefix+"GameOver");
 		homeSprite = (Texture) Resources.Load(Prefix+"map/Base");
 		homeSpriteFocus = (Texture) Resources.Load(Prefix+"map/Base_Focus");
-		for (int i=0;i<3;i++)
+		for (int i=0;i<GameStateCS.NumLocations;i++)
 		{
 			int idx = 1+i;
 			planetSprites[i] = (Texture) Resources.Load(Prefix+"map/Planet"+(idx));
@@ -3801,7 +3801,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 	{
 		System.Collections.Hashtable HtPicked = new System.Collections.Hashtable();
 		
-		for (int i=0;i<3;i++)
+		for (int i=0;i<GameStateCS.NumLocations;i++)
 		{
 			int idx = Random.Range(1,11);
 			while (HtPicked.ContainsKey(idx))
@@ -3816,7 +3816,7 @@ private const float labelDistanceFromPlanet = 0.33f;
 		
 		HtPicked = new System.Collections.Hashtable();
 		
-		for (int i=0;i<3;i++)
+		for (int i=0;i<GameStateCS.NumLocations;i++)
 		{
 			int idx = Random.Range(1,9);
 			while (HtPicked.ContainsKey(idx))
