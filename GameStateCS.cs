@@ -139,17 +139,17 @@ public class GameStateCS:ISerializable{
 
     private static object XMLDeSerialize(string prefSTR, Type type)
     {
-        string getsToo = PlayerPrefs.GetString(prefSTR, "no string");
+        string xmlString = PlayerPrefs.GetString(prefSTR, "no string");
 
         // The sentinel marks a missing key, so the caller gets null and must handle it.
-        if (getsToo == "no string")
+        if (xmlString == "no string")
         {
             return null;
         }
-        var stream = new MemoryStream(Encoding.UTF8.GetBytes(getsToo));
+        var stream = new MemoryStream(Encoding.UTF8.GetBytes(xmlString));
         System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(type);
 
-        Debug.Log("XML String " + getsToo);
+        Debug.Log("XML String " + xmlString);
         return ser.Deserialize(stream);
     }
 
@@ -1476,9 +1476,9 @@ public class GameStateCS:ISerializable{
 		{
             // Each side adds 0..9, because the integer Range excludes its upper bound. Ties go to
             // the enemy, since the test is strict.
-            int rand1 = playerShip.shipStrength + playerShip.affectedShipValues.affectedShipStrength + escorts + UnityEngine.Random.Range(0, 10);
-            int rand2 = enemyStrength + UnityEngine.Random.Range(0, 10);
-            bool res = rand1 > rand2;
+            int playerRoll = playerShip.shipStrength + playerShip.affectedShipValues.affectedShipStrength + escorts + UnityEngine.Random.Range(0, 10);
+            int enemyRoll = enemyStrength + UnityEngine.Random.Range(0, 10);
+            bool res = playerRoll > enemyRoll;
     		outcome=GetOucome(SituationType.Fight,res);
 			return res;
 		}
@@ -1486,9 +1486,9 @@ public class GameStateCS:ISerializable{
 		public bool Flee() {
             // Fleeing uses speed that has been reduced by cargo load, the same figure used for
             // travel time.
-            int rand1 = playerShip.shipSpeed + playerShip.affectedShipValues.affectedShipSpeed - playerShip.GetSpeedAddition() + UnityEngine.Random.Range(0, 10);
-            int rand2 = enemySpeed + UnityEngine.Random.Range(0, 10);
-            bool res = rand1 > rand2;
+            int playerRoll = playerShip.shipSpeed + playerShip.affectedShipValues.affectedShipSpeed - playerShip.GetSpeedAddition() + UnityEngine.Random.Range(0, 10);
+            int enemyRoll = enemySpeed + UnityEngine.Random.Range(0, 10);
+            bool res = playerRoll > enemyRoll;
     		outcome=GetOucome(SituationType.Flee,res);
 			return res;
 		}
@@ -1496,9 +1496,9 @@ public class GameStateCS:ISerializable{
 		public bool Sacrifice() {
             // A sacrifice adds escorts to speed and gets a higher floor roll (5..9) than the
             // enemy, so it beats a plain flee at equal speeds.
-            int rand1 = playerShip.shipSpeed + playerShip.affectedShipValues.affectedShipSpeed + escorts + UnityEngine.Random.Range(5, 10);
-            int rand2 = enemySpeed + UnityEngine.Random.Range(0, 10);
-            bool res = rand1 > rand2;
+            int playerRoll = playerShip.shipSpeed + playerShip.affectedShipValues.affectedShipSpeed + escorts + UnityEngine.Random.Range(5, 10);
+            int enemyRoll = enemySpeed + UnityEngine.Random.Range(0, 10);
+            bool res = playerRoll > enemyRoll;
     		outcome=GetOucome(SituationType.Sacrifice,res);
 			return res;
 		}
